@@ -94,11 +94,11 @@ public class HighscoresScenes : MonoBehaviour
 		else if(pButtonName == "btNext" && currentPopup == null){
 			firstLine += numberOflines;
 			lastLine += numberOflines;
-			// At the end the window is pinned to the last ten scores; with fewer than ten scores
-			// firstLine goes below zero.
+			// At the end the window is pinned to the last ten scores, or starts at 0 with fewer than
+			// ten scores.
 			if(lastLine > numberOfScores){
 				lastLine = numberOfScores;
-				firstLine = lastLine - numberOflines;
+				firstLine = Mathf.Max(0, lastLine - numberOflines);
 				
 			}
 			displayScores(firstLine,lastLine);		
