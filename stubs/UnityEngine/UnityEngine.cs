@@ -321,14 +321,21 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		static string path { get { return Environment.GetEnvironmentVariable("PLAYER_PREFS") ?? "PlayerPrefs.txt"; } }
+		static string loadedPath;
+		static Dictionary<string, string> values;
+		// Each file is read once, then kept in memory; every change is written through to it.
 		static Dictionary<string, string> load()
 		{
-			return File.Exists(path) ? File.ReadAllLines(path).Select(l => l.Split('=', 2)).ToDictionary(p => p[0], p => p[1]) : new Dictionary<string, string>();
+			if (path != loadedPath)
+			{
+				loadedPath = path;
+				values = File.Exists(path) ? File.ReadAllLines(path).Select(l => l.Split('=', 2)).ToDictionary(p => p[0], p => p[1]) : new Dictionary<string, string>();
+			}
+			return values;
 		}
 		static void save(string key, string value)
 		{
-			Dictionary<string, string> values = load();
-			values[key] = value;
+			load()[key] = value;
 			File.WriteAllLines(path, values.Select(p => p.Key + "=" + p.Value));
 		}
 		public static int GetInt(string key, int defaultValue) { return load().TryGetValue(key, out string v) ? int.Parse(v) : defaultValue; }
