@@ -73,9 +73,10 @@ public class HighscoresScenes : MonoBehaviour
 	}
 	
 	private void findMe(){
-		// Needs rankValue to hold a number already, so getRank must have finished before this
-		// runs.
-		int me = int.Parse(rankValue.text);
+		// Until getRank has filled rankValue with a number (or when it failed), me stays 0 and the
+		// top ten are shown.
+		int me;
+		int.TryParse(rankValue.text, out me);
 		print("rank : "+me);
 		// Centres the player: rank 23 gives lines 18 to 28; near the top it clamps to 0 to 10.
 		firstLine = me - numberOflines/2;
@@ -148,8 +149,8 @@ public class HighscoresScenes : MonoBehaviour
 		}
 		StartCoroutine(countBestScore());
 		StartCoroutine(getRank());
-		// The three other requests run on their own; findMe at the end of getTopScores depends on
-		// getRank having already filled rankValue.
+		// The three other requests run on their own; findMe at the end of getTopScores shows the
+		// top ten if getRank has not filled rankValue yet.
 		return getTopScores();
 	}
 	
@@ -216,6 +217,10 @@ public class HighscoresScenes : MonoBehaviour
 		xmlDoc.XmlResolver = null;
       	xmlDoc.LoadXml(pXmlFile);
 		XmlNode rankNode = xmlDoc.SelectSingleNode("//rank");
+		// A refused request (e.g. an unknown player) answers an error node instead: no rank is shown.
+		if(rankNode == null){
+			return;
+		}
 		rankValue.text = rankNode.InnerText;
 		
 		int rank = int.Parse(rankNode.InnerText);
@@ -329,6 +334,10 @@ public class HighscoresScenes : MonoBehaviour
 	}
 	
 	public void displayScores(int pFirst,int pLast){
+		// Nothing to page through until getTopScores has loaded the board.
+		if(xmlDocScores == null){
+			return;
+		}
 		XmlNode root = xmlDocScores.SelectSingleNode("//scores");
 	    XmlNodeList scores = root.SelectNodes("player");
 		int line = 0;

@@ -57,5 +57,5 @@ sealed class Leaderboard : IDisposable
 		}
 	}
 
-	public void Dispose() { server.Kill(); }
+	public void Dispose() { server.Kill(); server.WaitForExit(); }
 }

@@ -99,6 +99,23 @@ public class HighscoresTests
 			Assert.Equal("Gold league", Game.text("leagueName"));
 		}
 	}
+
+	[Fact]
+	public void FailedRequestsLeaveTheTopTenAndTheButtonsWorking()
+	{
+		// The server doesn't know this player, so the rank request fails: the top ten are shown.
+		using (new Leaderboard("ann:500"))
+		{
+			Game.open("Highscores", "playerName=me");
+			Game.run("wait 0.1", "tap btMe");
+			Assert.Equal("ann", Game.text("name0"));
+			Assert.Equal("1", Game.text("rank0"));
+		}
+		// With the server gone the board never loads, and the buttons show nothing.
+		Game.open("Highscores", "playerName=me");
+		Game.run("wait 0.1", "tap btNext", "tap btMe", "tap btPrev", "tap btTop10");
+		Assert.Equal("", Game.text("name0"));
+	}
 }
 
 public class LevelSelectionTests
