@@ -155,7 +155,7 @@ public class HighscoresScenes : MonoBehaviour
 	}
 	
 	IEnumerator createUser(){
-	  string urlCreateScore = "https://www.scoreoid.com/api/createPlayer";
+	  string urlCreatePlayer = "https://www.scoreoid.com/api/createPlayer";
       WWWForm form = new WWWForm();
       form.AddField( "api_key", "YOUR_API_KEY");
       form.AddField( "game_id", "YOUR_GAME_ID");
@@ -163,7 +163,7 @@ public class HighscoresScenes : MonoBehaviour
       form.AddField( "username", playerName);
       form.AddField( "score", PlayerInfo.Instance.getTotalScore());
 
-      WWW www = new WWW(urlCreateScore, form);
+      WWW www = new WWW(urlCreatePlayer, form);
       // Wait until the download is done
       yield return www;
 	
@@ -190,14 +190,14 @@ public class HighscoresScenes : MonoBehaviour
     }
 	
 	IEnumerator getRank(){
-	  string urlplayerRank = "https://www.scoreoid.com/api/getPlayerRank";
+	  string urlPlayerRank = "https://www.scoreoid.com/api/getPlayerRank";
       WWWForm form = new WWWForm();
       form.AddField( "api_key", "YOUR_API_KEY");
       form.AddField( "game_id", "YOUR_GAME_ID");
       form.AddField( "response", "xml");
       form.AddField( "username", PlayerInfo.Instance.getPlayerName());
 
-      WWW www = new WWW(urlplayerRank, form);
+      WWW www = new WWW(urlPlayerRank, form);
       // Wait until the download is done
       yield return www;
 	
@@ -232,7 +232,7 @@ public class HighscoresScenes : MonoBehaviour
 	}
 	
 	IEnumerator createScore(){
-		string urlGetScore = "https://www.scoreoid.com/api/createScore";
+		string urlCreateScore = "https://www.scoreoid.com/api/createScore";
       WWWForm form = new WWWForm();
 	  int score = PlayerInfo.Instance.getTotalScore();
       form.AddField( "api_key", "YOUR_API_KEY");
@@ -241,7 +241,7 @@ public class HighscoresScenes : MonoBehaviour
       form.AddField( "username", PlayerInfo.Instance.getPlayerName());
       form.AddField( "score", score);
 
-      WWW www = new WWW(urlGetScore, form);
+      WWW www = new WWW(urlCreateScore, form);
       // Wait until the download is done
       yield return www;
 	
@@ -259,13 +259,13 @@ public class HighscoresScenes : MonoBehaviour
     }
 	
 	IEnumerator countBestScore(){
-		string urlGetScore = "https://www.scoreoid.com/api/countBestScores";
+		string urlCountBestScores = "https://www.scoreoid.com/api/countBestScores";
       	WWWForm form = new WWWForm();
       	form.AddField( "api_key", "YOUR_API_KEY");
       	form.AddField( "game_id", "YOUR_GAME_ID");
       	form.AddField( "response", "xml");
 
-      	WWW www = new WWW(urlGetScore, form);
+      	WWW www = new WWW(urlCountBestScores, form);
       	// Wait until the download is done
       	yield return www;
 	
@@ -289,7 +289,7 @@ public class HighscoresScenes : MonoBehaviour
 	
 	IEnumerator getTopScores(){
 		
-		string urlGetScore = "https://www.scoreoid.com/api/getBestScores";
+		string urlGetBestScores = "https://www.scoreoid.com/api/getBestScores";
 		
       	WWWForm form = new WWWForm();
       	form.AddField( "api_key", "YOUR_API_KEY");
@@ -300,7 +300,7 @@ public class HighscoresScenes : MonoBehaviour
       	// Asks for the whole board in one request; paging is then done locally over xmlDocScores.
       	form.AddField( "limit", "10000000");
 
-      	WWW www = new WWW(urlGetScore, form);
+      	WWW www = new WWW(urlGetBestScores, form);
       	// Wait until the download is done
       	yield return www;
 	
@@ -324,9 +324,9 @@ public class HighscoresScenes : MonoBehaviour
 		XmlDocument xmlDoc = new XmlDocument();
 		xmlDoc.XmlResolver = null;
       		xmlDoc.LoadXml(pXmlFile);
-		XmlNode rankNode = xmlDoc.SelectSingleNode("//error");
-		if(rankNode != null){
-			Camera.main.GetComponent<CameraAdapter>().createNewInformationMessage(rankNode.InnerText);
+		XmlNode errorNode = xmlDoc.SelectSingleNode("//error");
+		if(errorNode != null){
+			Camera.main.GetComponent<CameraAdapter>().createNewInformationMessage(errorNode.InnerText);
 			return true;
 		}
 		return false;
@@ -342,12 +342,12 @@ public class HighscoresScenes : MonoBehaviour
 	    XmlNodeList scores = root.SelectNodes("player");
 		int line = 0;
 		int index = 0;
-		int price = -1;
+		int lineScore = -1;
 		// Ranks are counted from pFirst, so a page not starting at 0 only knows about ties inside
 		// itself.
 		int rank = pFirst;
 		
-		int currentPrice = -1;
+		int rankScore = -1;
 		int ajoute = 1;
 		foreach (XmlNode score in scores){
 			if(index >=pFirst && index < pLast){
@@ -355,14 +355,14 @@ public class HighscoresScenes : MonoBehaviour
 					highScoreLines[line].nameValue.text = score.Attributes["username"].Value;
 					
 					XmlNode highScore = score.SelectSingleNode("score");
-					price = int.Parse(highScore.Attributes["score"].Value);
+					lineScore = int.Parse(highScore.Attributes["score"].Value);
 					
 					highScoreLines[line].scoreValue.text = highScore.Attributes["score"].Value;
 					// Equal scores share a rank; the next lower score skips ahead by the size of
 					// the tie, e.g. 500, 500, 400 get ranks 1, 1, 3 on the first page.
-					if(currentPrice > price || currentPrice == -1){
+					if(rankScore > lineScore || rankScore == -1){
 						rank+=ajoute;
-						currentPrice = price;
+						rankScore = lineScore;
 						ajoute = 1;
 					}else{
 						ajoute++;
