@@ -114,7 +114,7 @@ public class HighscoresScenes : MonoBehaviour
 		}
 		else if(pButtonName == "btTop10" && currentPopup == null){
 			firstLine = 0;
-			lastLine = 10;
+			lastLine = numberOflines;
 			displayScores(firstLine,lastLine);
 		}
 		
