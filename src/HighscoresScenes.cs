@@ -45,8 +45,7 @@ public class HighscoresScenes : MonoBehaviour
 			StartCoroutine(displayHighScores());
 		}
 		
-		// This local hides the field of the same name, which stays unassigned.
-		Background background = FindObjectOfType(typeof(Background)) as Background;
+		background = FindObjectOfType(typeof(Background)) as Background;
 		background.setToLightBlack();
 	}
 	

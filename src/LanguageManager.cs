@@ -72,7 +72,7 @@ public class LanguageManager {
             text = text.Replace ('#', '\n');
 
             return text;
-        } catch (KeyNotFoundException ex) {
+        } catch (KeyNotFoundException) {
             Debug.Log ("KeyNotFoundException : " + pStringKey);
 
             return pStringKey;
@@ -90,7 +90,7 @@ public class LanguageManager {
             } else {
                 return "Key Not Found";
             }
-        } catch (KeyNotFoundException ex) {
+        } catch (KeyNotFoundException) {
             Debug.Log ("KeyNotFoundException : " + pStringKey);
             return pStringKey;
         }
@@ -99,7 +99,7 @@ public class LanguageManager {
     public int getArrayLength(string pStringKey) {
         try {
             return stringArrayDictionary [pStringKey].Length;
-        } catch (KeyNotFoundException ex) {
+        } catch (KeyNotFoundException) {
             Debug.Log ("KeyNotFoundException : " + pStringKey);
             return 0;
         }

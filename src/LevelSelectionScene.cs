@@ -103,10 +103,8 @@ public class LevelSelectionScene : MonoBehaviour
 	
 	void goAway(){
 		object[] obj = FindObjectsOfType(typeof( GameObject ));
-		int i = 0;
 		foreach(object o in obj)
 		{
-			i++;
 			GameObject g = (GameObject)o;
 			// Every object whose name matches slides off to the left, including the level buttons
 			// themselves.

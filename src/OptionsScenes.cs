@@ -17,8 +17,7 @@ public class OptionsScenes : MonoBehaviour
 		Background background = FindObjectOfType(typeof(Background)) as Background;
 		background.setToLightBlack();
 		
-		MusicManager musicManager = FindObjectOfType(typeof(MusicManager)) as MusicManager;
-		this.musicManager = musicManager;
+		musicManager = FindObjectOfType(typeof(MusicManager)) as MusicManager;
 		
 		// The buttons start in the saved state; only the "off" label is set here, so the "on"
 		// label is assumed to be the default.
