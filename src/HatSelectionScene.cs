@@ -12,8 +12,8 @@ public class HatSelectionScene : MonoBehaviour
 	public exSpriteFont pageNumber;
 	public exSpriteFont hatEquiped;
 	
-	private float levelPrefabWidth;
-	private float levelPrefabHeight;
+	private float hatPrefabWidth;
+	private float hatPrefabHeight;
 	
 	private float margeX = 10;
 	private float margeY = 10;
@@ -29,8 +29,8 @@ public class HatSelectionScene : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		levelPrefabHeight = hatPrefab.GetComponent<exSprite>().height;
-        levelPrefabWidth = hatPrefab.GetComponent<exSprite>().width;
+		hatPrefabHeight = hatPrefab.GetComponent<exSprite>().height;
+        hatPrefabWidth = hatPrefab.GetComponent<exSprite>().width;
 		
 		// currentIndex is 0 here, so this builds hats 0 to 24, the first page.
 		createHats(currentIndex,numberOfHatsToDisplay);
@@ -146,7 +146,7 @@ public class HatSelectionScene : MonoBehaviour
 			hatTmp.init( (short)(hatTmp.getId()+numberOfHatsToDisplay*pDirection));
 			// Column comes from id % 5, giving x offsets -2 to +2 cells around the centre; y is
 			// kept as is.
-			hatTmp.transform.position = new Vector3((-2+hatTmp.getId()%5)*(levelPrefabWidth+margeX),hatTmp.transform.position.y,hatTmp.transform.position.z);
+			hatTmp.transform.position = new Vector3((-2+hatTmp.getId()%5)*(hatPrefabWidth+margeX),hatTmp.transform.position.y,hatTmp.transform.position.z);
 			iTween.MoveFrom(hatTmp.gameObject,iTween.Hash("position",new Vector3(1000*pDirection,hatTmp.transform.position.y,hatTmp.transform.position.z),"time",0.3f));
 		}
 		// Integer division: currentIndex 50 shows "3/4".
@@ -158,7 +158,7 @@ public class HatSelectionScene : MonoBehaviour
 		for (int i=pFirst; i<pLast;i++){
 			// Five columns, row = i / 5 (integer division); rows go downward from the top border,
 			// leaving five hat heights of space at the top.
-			Hat hatTmp = (Hat)Instantiate(hatPrefab,new Vector3((-2+i%5)*(levelPrefabWidth+margeX),CameraAdapter.getYTopBorder()-levelPrefabHeight*5-(levelPrefabHeight+margeY)*(i/5),0),Quaternion.identity);
+			Hat hatTmp = (Hat)Instantiate(hatPrefab,new Vector3((-2+i%5)*(hatPrefabWidth+margeX),CameraAdapter.getYTopBorder()-hatPrefabHeight*5-(hatPrefabHeight+margeY)*(i/5),0),Quaternion.identity);
 			hatTmp.transform.parent = this.gameObject.transform;
 			hatTmp.init((short)i);
 			// Each hat is delayed 0.05 s more than the previous one, so the grid flies in one hat
